@@ -1,6 +1,7 @@
 // The start: does the engine's part with the stand-in in stubs/. It builds each scene's objects in code from
 // the game's own classes, art left blank, and plays them with commands read from standard input.
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -37,8 +38,8 @@ public static class Program
         GameObject plane = GameObject.Find("Plane");
         switch (words[0])
         {
-            case "frames":
-                for (int i = int.Parse(name); i > 0; i--) Engine.Frame();
+            case "frames" when int.TryParse(name, out int count):
+                for (int i = count; i > 0; i--) Engine.Frame();
                 break;
             case "press" when keys.Contains(name):
                 // A tap that lands on no button leaves nothing selected.
@@ -54,9 +55,8 @@ public static class Program
             case "leave" when Find(name) && plane:
                 Find(name).SendMessage("OnTriggerExit2D", plane.GetComponent<Collider2D>());
                 break;
-            case "hit" when name.Contains(' ') && Find(name.Substring(0, name.LastIndexOf(' '))) && plane:
-                GameObject other = Find(name.Substring(0, name.LastIndexOf(' ')));
-                plane.SendMessage("OnCollisionEnter2D", new Collision2D(other, other.transform.up, float.Parse(name.Substring(name.LastIndexOf(' ') + 1))));
+            case "hit" when Find(Before(name)) && plane && float.TryParse(name.Substring(name.LastIndexOf(' ') + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out float impulse):
+                plane.SendMessage("OnCollisionEnter2D", new Collision2D(Find(Before(name)), Find(Before(name)).transform.up, impulse));
                 break;
             case "land" when Find(name) && plane:
                 plane.SendMessage("OnCollisionStay2D", new Collision2D(Find(name), Find(name).transform.up, 0));
@@ -79,7 +79,7 @@ public static class Program
                 foreach (var pref in PlayerPrefs.saved) Console.WriteLine(pref.Key + " = " + pref.Value);
                 break;
             case "frames" or "press" or "release" or "touch" or "leave" or "hit" or "land" or "lift" or "click":
-                Console.WriteLine("cannot " + line.Trim() + ": no such key, active object, plane or open button");
+                Console.WriteLine("cannot " + line.Trim() + ": no such number, key, active object, plane or open button");
                 break;
             default:
                 Console.WriteLine("unknown command: " + line.Trim());
@@ -88,6 +88,9 @@ public static class Program
     }
 
     static GameObject Find(string name) => GameObject.Find(name);
+
+    /// <summary>The name in "NAME IMPULSE".</summary>
+    static string Before(string words) => words.Substring(0, Math.Max(words.LastIndexOf(' '), 0));
 
     static void Show()
     {

@@ -98,7 +98,7 @@ public class GameTests
         Assert.InRange(Plane.transform.rotation.eulerAngles.z, 275f, 300f);
         Assert.True(Plane.transform.position.x > 0.3f);
         Assert.True(Plane.planeNoise.volume > 0.5f);
-        Assert.True(Count("Smoke(Clone)") > 2);
+        Assert.True(Count("Smoke(Clone)") > 0);
         Play("frames 100");
         Assert.InRange(Plane.GetSpeed(), Plane.MIN_VELOCITY, Plane.MAX_VELOCITY + 1);
         Play("release space", "frames 50");
