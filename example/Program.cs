@@ -36,6 +36,8 @@ public static class Program
         string name = words.Length > 1 ? words[1] : "";
         string[] keys = { "space", "mouse", "up", "down" };
         GameObject plane = GameObject.Find("Plane");
+        // "hit" names its object before the impulse.
+        GameObject target = GameObject.Find(words[0] == "hit" ? name.Substring(0, Math.Max(name.LastIndexOf(' '), 0)) : name);
         switch (words[0])
         {
             case "frames" when int.TryParse(name, out int count):
@@ -49,24 +51,24 @@ public static class Program
             case "release" when keys.Contains(name):
                 Input.Release(name == "mouse" ? "mouse 0" : name);
                 break;
-            case "touch" when Find(name) && plane:
-                Find(name).SendMessage("OnTriggerEnter2D", plane.GetComponent<Collider2D>());
+            case "touch" when target && plane:
+                target.SendMessage("OnTriggerEnter2D", plane.GetComponent<Collider2D>());
                 break;
-            case "leave" when Find(name) && plane:
-                Find(name).SendMessage("OnTriggerExit2D", plane.GetComponent<Collider2D>());
+            case "leave" when target && plane:
+                target.SendMessage("OnTriggerExit2D", plane.GetComponent<Collider2D>());
                 break;
-            case "hit" when Find(Before(name)) && plane && float.TryParse(name.Substring(name.LastIndexOf(' ') + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out float impulse):
-                plane.SendMessage("OnCollisionEnter2D", new Collision2D(Find(Before(name)), Find(Before(name)).transform.up, impulse));
+            case "hit" when target && plane && float.TryParse(name.Substring(name.LastIndexOf(' ') + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out float impulse):
+                plane.SendMessage("OnCollisionEnter2D", new Collision2D(target, target.transform.up, impulse));
                 break;
-            case "land" when Find(name) && plane:
-                plane.SendMessage("OnCollisionStay2D", new Collision2D(Find(name), Find(name).transform.up, 0));
+            case "land" when target && plane:
+                plane.SendMessage("OnCollisionStay2D", new Collision2D(target, target.transform.up, 0));
                 break;
-            case "lift" when Find(name) && plane:
-                plane.SendMessage("OnCollisionExit2D", new Collision2D(Find(name), Find(name).transform.up, 0));
+            case "lift" when target && plane:
+                plane.SendMessage("OnCollisionExit2D", new Collision2D(target, target.transform.up, 0));
                 break;
-            case "click" when Find(name)?.GetComponent<Button>()?.interactable == true:
-                if (EventSystem.current) EventSystem.current.currentSelectedGameObject = Find(name);
-                Find(name).GetComponent<Button>().onClick();
+            case "click" when target?.GetComponent<Button>()?.interactable == true:
+                if (EventSystem.current) EventSystem.current.currentSelectedGameObject = target;
+                target.GetComponent<Button>().onClick();
                 break;
             case "load":
                 SceneManager.LoadScene(name);
@@ -86,11 +88,6 @@ public static class Program
                 break;
         }
     }
-
-    static GameObject Find(string name) => GameObject.Find(name);
-
-    /// <summary>The name in "NAME IMPULSE".</summary>
-    static string Before(string words) => words.Substring(0, Math.Max(words.LastIndexOf(' '), 0));
 
     static void Show()
     {
