@@ -243,6 +243,7 @@ public static class Program
 
         Add<UnityAdsScript>("Ads", 0, 0).gameObject.AddComponent<UnityAdsPlacement>();
         AudioSource starSound = Add<AudioSource>("Star Sound", 0, -50);
+        starSound.clip = new AudioClip { name = "Star", length = 0.5f };
         for (int i = 1; i <= level.NUM_STARS; i++) Add<StarController>("Star " + i, 3 * i, 2).starSound = starSound;
         Checkpoint checkpoint = Add<Checkpoint>("Checkpoint", 20, 0);
         checkpoint.gameObject.AddComponent<SpriteRenderer>();

@@ -30,13 +30,13 @@ public class CameraShake : MonoBehaviour {
         float x = Random.Range(-intensity, intensity);
         float y = Random.Range(-intensity, intensity);
         // Offsets are local, around the parent, within ±intensity on each axis.
-        transform.localPosition = new Vector3(x, y, transform.position.z);
+        transform.localPosition = new Vector3(x, y, transform.localPosition.z);
     }
 
     void ReturnToCenter()
     {
         CancelInvoke("MoveCamera");
-        transform.localPosition = new Vector3(0, 0, transform.position.z);
+        transform.localPosition = new Vector3(0, 0, transform.localPosition.z);
     }
 
 }

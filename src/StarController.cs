@@ -11,6 +11,7 @@ public class StarController : MonoBehaviour {
                 Debug.Log("Playing");
                 AudioSource sound = Instantiate(starSound);
                 sound.Play();
+                Destroy(sound.gameObject, sound.clip.length);
                 
                 plane.CollectStar(this);
                 gameObject.SetActive(false);

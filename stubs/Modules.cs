@@ -162,8 +162,15 @@ namespace UnityEngine
         public float GetFloat(int nameID) => floats.TryGetValue(nameID, out float value) ? value : 0;
     }
 
+    /// <summary>No sound is held: the start sets the length.</summary>
+    public class AudioClip : Object
+    {
+        public float length;
+    }
+
     public class AudioSource : Behaviour
     {
+        public AudioClip clip;
         public float volume = 1;
         public float pitch = 1;
         public bool isPlaying { get; private set; }

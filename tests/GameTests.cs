@@ -361,6 +361,7 @@ public class GameTests
     public void CameraFollowsAndZoomsOutWithSpeedAndAShakeReturnsToCentre()
     {
         Level();
+        Find("Camera Rig").transform.position = new Vector3(0, 0, 5);
         Play("press space", "frames 100");
         Assert.Equal((Vector2)Plane.transform.position, (Vector2)Find("Camera Rig").transform.position);
         Assert.True(Get<Camera>("Main Camera").orthographicSize > 8);
