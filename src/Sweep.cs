@@ -1,9 +1,9 @@
 using UnityEngine;
 
 public class Sweep : Movement {
-    public void OnCheckpoint(Vector2 transform) {
+    public void OnCheckpoint(Vector2 spawnPosition) {
         Debug.Log("On Checkpoint");
-        transform.y = originalPosition.y;
-        originalPosition = transform + Vector2.left * 2;
+        spawnPosition.y = originalPosition.y;
+        originalPosition = spawnPosition + Vector2.left * 2;
     }
 }
