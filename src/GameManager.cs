@@ -57,7 +57,7 @@ public class GameManager : MonoBehaviour
         // The scene name must be a key in LEVEL_INFO; level feeds the star text and the saved
         // unlocks.
         LevelInfo.LEVEL_INFO.TryGetValue(SceneManager.GetActiveScene().name, out level);
-        starsText.text = string.Format(GetStarsText(0));
+        starsText.text = GetStarsText(0);
 
         GameObject[] environment = GameObject.FindGameObjectsWithTag("Environment");
         foreach (GameObject sp in environment)
@@ -155,7 +155,7 @@ public class GameManager : MonoBehaviour
         ShowPauseStuff();
         tapToRestartText.gameObject.SetActive(true);
         waitingToRespawn = true;
-        starsText.text = string.Format(GetStarsText(collectedStars.Count));
+        starsText.text = GetStarsText(collectedStars.Count);
         Movement[] movementObjects = (Movement[])FindObjectsOfType(typeof(Movement));
         foreach (Movement m in movementObjects)
         {
@@ -233,7 +233,7 @@ public class GameManager : MonoBehaviour
     public void CollectedStar(StarController star)
     {
         recentCollectedStars.Add(star);
-        starsText.text = string.Format(GetStarsText(collectedStars.Count + recentCollectedStars.Count));
+        starsText.text = GetStarsText(collectedStars.Count + recentCollectedStars.Count);
     }
 
     public void NextLevel()
@@ -296,7 +296,7 @@ public class GameManager : MonoBehaviour
 
     string GetStarsText(int numStars)
     {
-        return string.Format(numStars + "/" + level.NUM_STARS);
+        return numStars + "/" + level.NUM_STARS;
     }
 
     string GetEndTimeText(float time)
