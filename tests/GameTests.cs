@@ -9,7 +9,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Each job of shared/jobs.md, played through the program's scenes and commands.</summary>
+/// <summary>Each of the game's jobs, played through the program's scenes and commands.</summary>
 public class GameTests
 {
     readonly StringWriter output = new StringWriter();
